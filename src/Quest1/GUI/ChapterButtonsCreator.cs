@@ -118,7 +118,7 @@ namespace Quest1.GUI
 				// Coins are spread evenly around the sphere, e.g. 8 coins are 45 degrees apart and
 				// scaled coef/2.
 				float angle = 360f / coinsCount;
-				float coinCoef = coef / ((float)(coinsCount) / 4);
+				float coinCoef = coef / ((float)coinsCount / 4);
 
 				for (int i = 0; i < coinsCount; i++)
 				{
@@ -132,7 +132,7 @@ namespace Quest1.GUI
 					{
 						obj.transform.parent = target.transform;
 						obj.transform.localScale = new Vector3(coinCoef, coinCoef, coinCoef);
-						obj.transform.localPosition = new Vector3((0), 0, -0.5f);
+						obj.transform.localPosition = new Vector3(0, 0, -0.5f);
 						obj.transform.RotateAround(pos, new Vector3(0,0,1), i * angle);
 					}
 				}
