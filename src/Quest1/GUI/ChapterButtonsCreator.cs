@@ -258,15 +258,15 @@ namespace Quest1.GUI
 		}
 
 		float prevSwipeHandle;
-		void HandleGameSwipe(CommonEvents.SwipeType obj)
+		void HandleGameSwipe(CommonEvents.SwipeType swipe)
 		{
 			// Swipes within 0.3 seconds of the last handled one are ignored so a single gesture
 			// moves only one chapter.
 			if (Time.timeSinceLevelLoad - prevSwipeHandle > 0.3f)
 			{
-				if (obj == CommonEvents.SwipeType.Right)
+				if (swipe == CommonEvents.SwipeType.Right)
 					PrevChapter();
-				else if (obj == CommonEvents.SwipeType.Left)
+				else if (swipe == CommonEvents.SwipeType.Left)
 					NextChapter();
 
 				prevSwipeHandle = Time.timeSinceLevelLoad;
