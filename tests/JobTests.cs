@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job through the example's scenes, then rules; one class, as the state is static.</summary>
+/// <summary>Plays each job through the example's scenes, then checks the rules; one class, as the state is static.</summary>
 public class JobTests : IDisposable
 {
 	private ChapterButtonsCreator row;
